@@ -1,0 +1,12 @@
+/*
+ * On start, ping-pongs the object two units along x with exponential easing.
+ */
+using UnityEngine;
+
+public class MoveSample : MonoBehaviour
+{	
+	void Start()
+	{
+		iTween.MoveBy(gameObject,iTween.Hash("x",2, "easeType", "easeInOutExpo", "loopType","pingPong","delay",.1));
+	}
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class RagePrefabAnimateAtStart : MonoBehaviour {
+
+	// Use this for initialization
+	void Start () {
+        if (animation) {
+            animation.Play();
+        }
+	}
+}

@@ -1,0 +1,18 @@
+/*
+ * Draws an on-screen description of iTween and a button that opens the library's site in a browser
+ * when pressed.
+ */
+using UnityEngine;
+
+public class SampleInfo : MonoBehaviour
+{
+	void OnGUI()
+	{
+		GUILayout.Label("iTween can spin, shake, punch, move, handle audio, fade color and transparency \nand much more with each task needing only one line of code."); 
+		// The horizontal group keeps the link button on the same row as the text before it.
+		GUILayout.BeginHorizontal();
+		GUILayout.Label("iTween works with C#, JavaScript and Boo. For full documentation and examples visit:");
+		if(GUILayout.Button("http://itween.pixelplacement.com")) Application.OpenURL("http://itween.pixelplacement.com");
+		GUILayout.EndHorizontal();
+	}
+}
