@@ -67,6 +67,7 @@ public class StoreManager : MonoBehaviour
 
 	public void UpdateUnlockButton(bool enabled)
 	{
+		iPhoneUnlockButton.controlIsEnabled = enabled;
 	}
 
 	public void EnableButtons()
