@@ -10,13 +10,9 @@ public static class Program
 {
 	public static void Main(string[] args)
 	{
-		Host.Reset(args.Length > 0 ? int.Parse(args[0]) : 640, args.Length > 1 ? int.Parse(args[1]) : 960,
+		Start(args.Length > 0 ? int.Parse(args[0]) : 640, args.Length > 1 ? int.Parse(args[1]) : 960,
 			args.Length > 2 ? float.Parse(args[2], CultureInfo.InvariantCulture) : 326f);
-		Scenes.Register();
-		Application.LoadLevel("First");
-		Host.Frame();
-		Host.Wait(1.5f);
-		Console.WriteLine(Host.Describe(typeof(MenuPanel), typeof(LevelSaveable)));
+		Console.WriteLine(Describe());
 
 		string line;
 		while (!Host.HasQuit && (line = Console.ReadLine()) != null)
@@ -26,13 +22,28 @@ public static class Program
 				continue;
 			Console.WriteLine("> " + line);
 			Run(words);
-			Console.WriteLine(Host.Describe(typeof(MenuPanel), typeof(LevelSaveable)));
+			Console.WriteLine(Describe());
 		}
 		if (!Host.HasQuit)
 			Run(new[] { "quit" });
 	}
 
-	static void Run(string[] words)
+	// The Unity player starts the first scene; the startup interstitial comes a second later.
+	public static void Start(int width, int height, float dpi)
+	{
+		Host.Reset(width, height, dpi);
+		Scenes.Register();
+		Application.LoadLevel("First");
+		Host.Frame();
+		Host.Wait(1.5f);
+	}
+
+	public static string Describe()
+	{
+		return Host.Describe(typeof(MenuPanel), typeof(LevelSaveable));
+	}
+
+	public static void Run(params string[] words)
 	{
 		Func<int, float> number = i => float.Parse(words[i], CultureInfo.InvariantCulture);
 		switch (words[0])

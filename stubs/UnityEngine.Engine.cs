@@ -353,7 +353,10 @@ namespace UnityEngine
 		public static void Reset(int width, int height, float dpi)
 		{
 			foreach (GameObject g in Engine.objects.ToList())
+			{
 				g.destroyed = true;
+				g.components.ForEach(c => c.destroyed = true);
+			}
 			Engine.objects.Clear();
 			Engine.scenes.Clear();
 			Engine.prefabs.Clear();
