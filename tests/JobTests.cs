@@ -43,12 +43,14 @@ public class JobTests
 	{
 		Game.Start();
 		GameManager.SetLevelStarCount(1, 0, 2);
-		PlayerPrefs.SetInt(Prefs.PLAYERPREF_CHAPTERLEVELPAGE + 1, 1);
 		Game.Do("tap Play", "tap Chapter1");
 		Assert.Contains("Level1 \"1**\" | Level2 \"2\" (off)", Game.Screen);
 		Host.Find("Level2").transform.localPosition = Vector3.one;
 		Game.Do("tap LevelBack", "tap Chapter1");
 		Assert.Equal(Vector3.zero, Host.Find("Level2").transform.localPosition);
+		Game.Get<UIScrollList>("LevelList").ScrollToItem(1, 0f);
+		Game.Do("tap LevelBack", "tap Chapter1");
+		Assert.Equal(1, PlayerPrefs.GetInt(Prefs.PLAYERPREF_CHAPTERLEVELPAGE + 1));
 		Assert.Contains("Dot1 off | Dot2 on", Game.Screen);
 
 		Game.Do("tap Level1", "tap Menu");
