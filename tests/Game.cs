@@ -49,6 +49,24 @@ static class Game
 		return g;
 	}
 
+	class Once : MonoBehaviour
+	{
+		public System.Action action;
+
+		void Update()
+		{
+			action();
+			Destroy(gameObject);
+		}
+	}
+
+	// Runs the action from a script's Update, as the game's own calls run.
+	public static void InFrame(System.Action action)
+	{
+		Scenes.Node("Once").AddComponent<Once>().action = action;
+		Host.Frame();
+	}
+
 	public static GameObject Wall(float x, float y, float width, float height, int layer = 0)
 	{
 		GameObject wall = Scenes.Node("Wall", null, x, y);
