@@ -9,7 +9,6 @@ namespace UnityEngine
 	public class Rigidbody : Component
 	{
 		public Vector3 velocity;
-		public float mass = 1f;
 		public bool useGravity = true;
 		[NonSerialized] internal Vector3 force;
 
@@ -26,7 +25,6 @@ namespace UnityEngine
 	public class Collider : Component
 	{
 		public bool isTrigger;
-		public Vector3 center;
 		public Vector3 size = Vector3.one;
 
 		public Rigidbody attachedRigidbody
@@ -40,7 +38,6 @@ namespace UnityEngine
 			}
 		}
 
-		internal Vector3 Center { get { return transform.position + transform.rotation * center; } }
 	}
 
 	public struct ContactPoint
@@ -58,7 +55,6 @@ namespace UnityEngine
 	public struct RaycastHit
 	{
 		public Collider collider;
-		public Vector3 point;
 	}
 
 	public struct Ray { }
@@ -78,7 +74,7 @@ namespace UnityEngine
 				ConstantForce constant = body.GetComponent<ConstantForce>();
 				if (constant != null && constant.enabled)
 					force += constant.force;
-				body.velocity += force / body.mass * dt + (body.useGravity ? gravity * dt : Vector3.zero);
+				body.velocity += force * dt + (body.useGravity ? gravity * dt : Vector3.zero);
 				body.force = Vector3.zero;
 				body.transform.position += body.velocity * dt;
 			}
@@ -92,7 +88,7 @@ namespace UnityEngine
 					Rigidbody ra = a.attachedRigidbody, rb = b.attachedRigidbody;
 					if ((ra == null && rb == null) || ra == rb)
 						continue;
-					Vector3 delta = b.Center - a.Center;
+					Vector3 delta = b.transform.position - a.transform.position;
 					float dx = (a.size.x + b.size.x) / 2f - Math.Abs(delta.x), dy = (a.size.y + b.size.y) / 2f - Math.Abs(delta.y);
 					if (dx <= 0f || dy <= 0f)
 						continue;
@@ -126,7 +122,7 @@ namespace UnityEngine
 						moving.velocity = v;
 						if (enter)
 						{
-							ContactPoint[] contacts = { new ContactPoint { point = a.Center + delta / 2f } };
+							ContactPoint[] contacts = { new ContactPoint { point = a.transform.position + delta / 2f } };
 							Vector3 va = ra != null ? -hitVelocity : hitVelocity;
 							events.Add(() => Engine.Send(a.gameObject, "OnCollisionEnter", new Collision { gameObject = b.gameObject, relativeVelocity = va, contacts = contacts }));
 							events.Add(() => Engine.Send(b.gameObject, "OnCollisionEnter", new Collision { gameObject = a.gameObject, relativeVelocity = -va, contacts = contacts }));
@@ -148,11 +144,11 @@ namespace UnityEngine
 			foreach (Collider c in Colliders().Where(c => (layerMask & 1 << c.gameObject.layer) != 0))
 			{
 				float enter = 0f, exit = 1f;
-				Vector3 min = c.Center - c.size / 2f, max = c.Center + c.size / 2f;
+				Vector3 min = c.transform.position - c.size / 2f, max = c.transform.position + c.size / 2f;
 				if (!Slab(start.x, d.x, min.x, max.x, ref enter, ref exit) || !Slab(start.y, d.y, min.y, max.y, ref enter, ref exit) || enter >= best)
 					continue;
 				best = enter;
-				hitInfo = new RaycastHit { collider = c, point = start + d * enter };
+				hitInfo = new RaycastHit { collider = c };
 			}
 			return hitInfo.collider != null;
 		}
