@@ -13,11 +13,15 @@ using Xunit;
 static class Game
 {
 	public static string Data;
+	static int runs;
 
 	public static void Start(int width = 640, int height = 960, float dpi = 326f, bool keepData = false)
 	{
+		string root = Path.Combine(AppContext.BaseDirectory, "data");
+		if (runs++ == 0 && Directory.Exists(root))
+			Directory.Delete(root, true);
 		if (!keepData)
-			Data = Directory.CreateTempSubdirectory().FullName;
+			Data = Directory.CreateDirectory(Path.Combine(root, runs.ToString())).FullName;
 		Environment.SetEnvironmentVariable("GAME_DATA", Data);
 		GameManager.unlockLevelsCheat = false;
 		GameManager.fromInGame = false;
