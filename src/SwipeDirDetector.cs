@@ -10,7 +10,7 @@ public class SwipeDirDetector
 
 	public event SwipeDirDetectorDetectedSwipe onSwipe;
 
-	public float minSwipeDistance = 20.0f;
+	const float minSwipeDistance = 20.0f;
 
 	static SwipeDirection[] sectors =
 	{

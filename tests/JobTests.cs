@@ -80,6 +80,8 @@ public class JobTests
 		Game.Do("wait 0.5", "swipe 100 480 220 480");
 		Assert.Contains("Swipes: 2", Game.Screen);
 		Assert.Equal(1, Game.Count("DeadNinjaHoriz(Clone)"));
+		Assert.Equal(Camera.main.ScreenToWorldPoint(new Vector3(208f, 480f, 0f)).x, Host.Find("TouchTrail").transform.position.x, 3);
+		Assert.Equal(-10f, Host.Find("TouchTrail").transform.position.z);
 		Assert.True(Host.Find("ThrowingStar(Clone)").rigidbody.velocity.x > 14f);
 	}
 
