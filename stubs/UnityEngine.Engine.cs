@@ -151,10 +151,7 @@ namespace UnityEngine
 		{
 			GameObject source = original as GameObject ?? ((Component)original).gameObject;
 			Dictionary<Object, Object> map = new Dictionary<Object, Object>();
-			bool wasBuildingAsset = buildingAsset;
-			buildingAsset = false;
 			GameObject copy = CloneTree(source, null, map);
-			buildingAsset = wasBuildingAsset;
 			copy.name = source.name + "(Clone)";
 			if (position.HasValue)
 				copy.transform.position = position.Value;
