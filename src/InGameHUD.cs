@@ -35,6 +35,12 @@ public class InGameHUD : MonoBehaviour
 		}
 	}
 
+	// Checked in the HUD's own frame, so the weapons that a kill fires are counted first.
+	void Update()
+	{
+		CheckComplete();
+	}
+
 	public static void StartGame()
 	{
 		ScoreManager.ResetScore();
@@ -84,14 +90,16 @@ public class InGameHUD : MonoBehaviour
 	public static void SwipeUsed()
 	{
 		swipeCount++;
-		instance.UpdateTexts();
+		if (instance)
+			instance.UpdateTexts();
 	}
 
 	public static void RemoveCoin()
 	{
 		liveCoinCount--;
 		coinsCollected++;
-		instance.UpdateTexts();
+		if (instance)
+			instance.UpdateTexts();
 	}
 
 	public void PlayStarSound()
@@ -108,13 +116,11 @@ public class InGameHUD : MonoBehaviour
 	public static void RemoveWeapon(GameObject weapon)
 	{
 		weapons.Remove(weapon);
-		CheckComplete();
 	}
 
 	public static void RemoveNinja(GameObject ninja)
 	{
 		ninjas.Remove(ninja);
-		CheckComplete();
 	}
 
 	static void CheckComplete()

@@ -1,5 +1,5 @@
 // Stand-in for the Prime31 plug-ins: Flurry analytics and in-app purchases. Nothing leaves this
-// machine: each call is logged, and no purchase is ever paid.
+// machine: each call is logged, and no purchase is paid outside the tests.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -29,10 +29,13 @@ namespace Prime31
 			completion(subscriptionSkus.Concat(managedSkus).Where(s => s != "").Select(s => new IAPProduct { productId = s }).ToList());
 		}
 
-		// There is no store here: the purchase always answers unpaid.
+		// Only a test turns this on; every run of the game stays unpaid.
+		internal static bool paid;
+
+		// There is no store here: the purchase answers unpaid.
 		public static void purchaseConsumableProduct(string productId, Action<bool, string> completion)
 		{
-			completion(false, "no store");
+			completion(paid, paid ? null : "no store");
 		}
 	}
 }

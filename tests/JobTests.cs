@@ -185,6 +185,18 @@ public class JobTests
 	}
 
 	[Fact]
+	public void BuyingTenHintsPaidAddsThemShowsThemAndSavesThem()
+	{
+		Game.Start();
+		Prime31.IAP.paid = true;
+		try { Game.Do("tap StoreButton", "tap Buy10Hints"); }
+		finally { Prime31.IAP.paid = false; }
+		Assert.Contains("HintCount \"Hints: 13\"", Game.Screen);
+		Game.Start(keepData: true);
+		Assert.Equal(13, GameManager.GetHintCount());
+	}
+
+	[Fact]
 	public void TheSoundToggleIsStoredAndStopsMusicAndEffects()
 	{
 		Game.Start();

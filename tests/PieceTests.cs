@@ -192,10 +192,23 @@ public class PieceTests
 		Host.ClickGui("http://itween.pixelplacement.com");
 		Assert.Contains("OpenURL http://itween.pixelplacement.com", Host.Log);
 
-		Host.RegisterScene("TestScene", () => Scenes.Node("Test").AddComponent<TestScene>());
+		// The level's pieces without a HUD: a swipe kills the ninja.
+		Host.RegisterScene("TestScene", () =>
+		{
+			Scenes.Node("Test").AddComponent<TestScene>();
+			Scenes.Node("Camera").AddComponent<Camera>().transform.position = new Vector3(0f, 0f, -10f);
+			Scenes.Node("ScoreManager").AddComponent<ScoreManager>();
+			TouchTrail trail = Scenes.Node("TouchTrail").AddComponent<TouchTrail>();
+			trail.trail = trail.gameObject.AddComponent<TrailRenderer>();
+			Scenes.Node("NinjaManager").AddComponent<NinjaManager>().touchTrail = trail;
+			((GameObject)Object.Instantiate(Resources.Load("Ninja"))).GetComponent<Ninja>().weaponLeftMidID = 0;
+		});
 		Application.LoadLevel("TestScene");
 		Host.Wait(0.1f);
 		Assert.True(NinjaManager.swipeActive);
+		Host.Swipe(new Vector2(200f, 480f), new Vector2(440f, 480f));
+		Assert.Null(Host.Find("Ninja(Clone)"));
+		Assert.Equal(1, Game.Count("DeadNinjaHoriz(Clone)"));
 		GameObject before = Host.Find("Test");
 		Host.ClickGui("Reset");
 		Assert.False(before);

@@ -98,20 +98,19 @@ public class RuleTests
 	{
 		Game.Start();
 		Game.Level(1, 1);
-		GameObject ninja = Host.Find("Ninja(Clone)");
-		GameObject star = Game.Spawn("ThrowingStar", 0f, 10f);
-		InGameHUD.AddWeapon(star);
-		InGameHUD.RemoveNinja(ninja);
+		// Between a restart and the new ninjas being found, nothing is left, yet nothing completes.
+		Game.Do("tap Restart");
 		Assert.DoesNotContain("CompleteText", Game.Screen);
-		InGameHUD.RemoveWeapon(star);
-		Assert.Contains("CompleteText", Game.Screen);
 
-		Game.Do("tap Restart");
-		InGameHUD.AddWeapon(star);
-		Game.Do("tap Restart");
-		InGameHUD.RemoveWeapon(star);
+		// The kill fires the ninja's slot weapon only after it leaves the HUD's list.
+		Ninja ninja = Host.Find("Ninja(Clone)").GetComponent<Ninja>();
+		Game.InFrame(() => ninja.HitByObject(Vector3.zero, Vector3.zero, SwipeDirection.All, null));
+		Host.Frame();
+		Assert.NotNull(Host.Find("ThrowingStar(Clone)"));
 		Assert.DoesNotContain("CompleteText", Game.Screen);
-		Assert.Equal(0, GameManager.GetLevelStarCount(1, 0));
+		Host.Wait(6f);
+		Assert.Null(Host.Find("ThrowingStar(Clone)"));
+		Assert.Contains("CompleteText \"Level complete! Stars: 0 Score: 500\"", Game.Screen);
 	}
 
 	[Fact]
