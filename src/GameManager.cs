@@ -214,10 +214,9 @@ public class GameManager : MonoBehaviour
 		string levelToLoad = "Levels" + loadedChapterNumber + "/" + LevelOrder.GetLevelName(loadedChapterNumber, index);
 
 
-		// Clears once here, so LoadJSON is passed false and would clear again; the order does not
-		// matter since the scene is already empty.
+		// Clears once here, so LoadJSON is passed true and does not clear the same objects again.
 		GameManager.ClearLevel();
-		LoadJSON(levelToLoad, false, loadedChapterNumber);
+		LoadJSON(levelToLoad, true, loadedChapterNumber);
 
 		// go to the ingame menu
 		instance.GoToMenu(MenuType.INGAME_HUD, true);

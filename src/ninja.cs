@@ -80,9 +80,8 @@ public class Ninja:LevelSaveable {
             weaponRightMid = newWeapon.GetComponent<Weapon>();
             weaponRightMid.gameObject.active = false;
         }
-        // The left-mid ID also indexes displayWeaponPrefab, so it must be 0 or more here whatever
-        // the other slots hold.
-        if (displayWeaponPrefab[weaponLeftMidID]) {
+        // The left-mid ID also indexes displayWeaponPrefab; a ninja with none (-1) shows no weapon.
+        if (weaponLeftMidID >= 0 && displayWeaponPrefab[weaponLeftMidID]) {
             var newObj = (GameObject)Object.Instantiate(displayWeaponPrefab[weaponLeftMidID], 
                 weaponAttachPosition.position, Quaternion.identity);
             newObj.transform.parent = transform;
@@ -120,18 +119,20 @@ public class Ninja:LevelSaveable {
     }
 
     /// <summary>
-    /// A swipe spends armour first; once none is left it fires one weapon of the left-mid type
-    /// along the swipe and kills the ninja.
+    /// A swipe spends armour first; once none is left it fires one weapon of the left-mid type, if
+    /// it has one, along the swipe and kills the ninja.
     /// </summary>
     public void NinjaSwiped(Vector3 addForce, Vector3 pos, Vector3 direction, SwipeDirection swipeDir) {
         if (RemoveArmor()) {
             return;
         }
         Vector3 newdir = direction.normalized;        
-        var weapon = (GameObject)Object.Instantiate(
-            weapons[weaponLeftMidID], transform.position, Quaternion.identity);
-        var throwingStar = weapon.GetComponent<Weapon>();
-        throwingStar.FireWeapon(newdir);
+        if (weaponLeftMidID >= 0) {
+            var weapon = (GameObject)Object.Instantiate(
+                weapons[weaponLeftMidID], transform.position, Quaternion.identity);
+            var throwingStar = weapon.GetComponent<Weapon>();
+            throwingStar.FireWeapon(newdir);
+        }
         // Unlike HitByObject, this path adds no score and does not fire the slot weapons, so
         // OnClean discards them.
         DeadNinja(newdir * 100.0f, pos, swipeDir, null);

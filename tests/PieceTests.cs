@@ -117,6 +117,15 @@ public class PieceTests
 			Assert.True(Host.Find("ThrowingStar(Clone)").rigidbody.velocity.y < -14f);
 			Host.Wait(3f);
 		}
+
+		// A ninja with no left-mid weapon shows none, stands idle and dies without throwing one.
+		Ninja unarmed = Game.Spawn("Ninja", 0f, 8f).GetComponent<Ninja>();
+		Host.Frame();
+		Assert.Equal("idle", unarmed.body.anim);
+		Game.InFrame(() => unarmed.NinjaSwiped(Vector3.zero, unarmed.transform.position, Vector3.down, SwipeDirection.Down));
+		Host.Wait(0.1f);
+		Assert.Equal(1, Game.Count("DeadNinjaVert(Clone)"));
+		Assert.Null(Host.Find("ThrowingStar(Clone)"));
 	}
 
 	[Fact]
