@@ -71,9 +71,9 @@ public class AdController : MonoBehaviour
 		float dpi = Screen.dpi;
 		if (dpi <= 0)
 			dpi = 264;
-		float hz = Screen.width / dpi;
-		float vt = Screen.height / dpi;
-		float inches = (float)Mathf.Sqrt (Mathf.Pow (hz, 2) + Mathf.Pow (vt, 2));
+		float widthInches = Screen.width / dpi;
+		float heightInches = Screen.height / dpi;
+		float inches = (float)Mathf.Sqrt (Mathf.Pow (widthInches, 2) + Mathf.Pow (heightInches, 2));
 		// Diagonals of 7.1 inches or more count as tablets and get the tablet banner unit.
 		return inches >= 7.1f;
 	}

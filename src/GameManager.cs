@@ -148,11 +148,11 @@ public class GameManager : MonoBehaviour
 	/// The current level will be cleared if the menu is not for in game.
 	/// </summary>
 	/// <param name="menu">Menu.</param>
-	public void GoToMenu(MenuType menu, bool loadAttitive = false)
+	public void GoToMenu(MenuType menu, bool loadAdditive = false)
 	{
 		// Additive loads keep the level objects already in the scene; LoadLevel passes true after
 		// clearing them itself.
-		if(!loadAttitive)
+		if(!loadAdditive)
 			ClearLevel();
 
 		// Exactly one panel stays enabled, the one matching menu.
