@@ -73,7 +73,7 @@ public class AdController : MonoBehaviour
 			dpi = 264;
 		float widthInches = Screen.width / dpi;
 		float heightInches = Screen.height / dpi;
-		float inches = (float)Mathf.Sqrt (Mathf.Pow (widthInches, 2) + Mathf.Pow (heightInches, 2));
+		float inches = Mathf.Sqrt (Mathf.Pow (widthInches, 2) + Mathf.Pow (heightInches, 2));
 		// Diagonals of 7.1 inches or more count as tablets and get the tablet banner unit.
 		return inches >= 7.1f;
 	}

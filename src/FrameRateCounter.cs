@@ -33,7 +33,7 @@ public class FrameRateCounter : MonoBehaviour
 		if( timeleft <= 0.0 )
 		{
 			float fps = accum/frames;
-			guiText.text = "" + fps.ToString("f2");
+			guiText.text = fps.ToString("f2");
 			
 			timeleft = updateInterval;
 			accum = 0.0F;

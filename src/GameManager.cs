@@ -476,11 +476,9 @@ public class GameManager : MonoBehaviour
 		if(saveData == null)
 			saveData = new SaveDataForLevel(defaultUser);
 		
-		{
-			saveData.Stars = stars;
+		saveData.Stars = stars;
 
-			saveData.Save(scoreString);
-		}
+		saveData.Save(scoreString);
 	}
 	/// <summary>
 	/// Gets the score for the given level.
@@ -499,16 +497,12 @@ public class GameManager : MonoBehaviour
 
 
 		
-		int toRet = saveData.Score;
-		saveData = null;
-
-		return toRet;
+		return saveData.Score;
 	}
 	
 	public static void SetLevelHighScore(int chapter, int levelNumber, int score)
 	{
-		// This writes the static scoreString field, not a local as in the other setters.
-		scoreString = "score_ch"+ chapter +"_l" +levelNumber;
+		string scoreString = "score_ch"+ chapter +"_l" +levelNumber;
 
 
 		SaveDataForLevel saveData = SaveDataForLevel.Get(defaultUser, scoreString);
@@ -516,18 +510,12 @@ public class GameManager : MonoBehaviour
 		if(saveData == null)
 			saveData = new SaveDataForLevel(defaultUser);
 
-		{
-			saveData.Score = score;
+		saveData.Score = score;
 
-			saveData.Save(scoreString);
-		}
-
-		saveData = null;
+		saveData.Save(scoreString);
 	}
 
 
-	private static string scoreString;
-	private static string chScoreString;
 
 	public static int GetChapterHighScore(int chapter)
 	{
@@ -538,15 +526,12 @@ public class GameManager : MonoBehaviour
 		
 		
 		
-		int toRet = saveData.Score;
-		saveData = null;
-		
-		return toRet;
+		return saveData.Score;
 	}
 	
 	public static void SetChapterHighScore(int chapter, int score)
 	{
-		chScoreString = "chpscore"+ chapter;
+		string chScoreString = "chpscore"+ chapter;
 		
 		
 		SaveDataForLevel saveData = SaveDataForLevel.Get(defaultUser, chScoreString);
@@ -554,12 +539,9 @@ public class GameManager : MonoBehaviour
 		if(saveData == null)
 			saveData = new SaveDataForLevel(defaultUser);
 		
-		{
-			saveData.Score = score;
-			
-			saveData.Save(chScoreString);
-		}
-		saveData = null;
+		saveData.Score = score;
+		
+		saveData.Save(chScoreString);
 	}
 	
 	public static bool GetLevelHint(int chapter, int levelNumber)
@@ -569,10 +551,7 @@ public class GameManager : MonoBehaviour
 		if(saveData == null)
 			return false;
 
-		bool toRet = saveData.Hint == 0 ? false : true;
-		saveData = null;
-		
-		return toRet;
+		return saveData.Hint != 0;
 
 	}
 
@@ -587,13 +566,9 @@ public class GameManager : MonoBehaviour
 		if(saveData == null)
 			saveData = new SaveDataForLevel(defaultUser);
 		
-		{
-			saveData.Hint = hintOn ? 1 : 0;
-			
-			saveData.Save(scoreString);
-		}
-
-		saveData = null;
+		saveData.Hint = hintOn ? 1 : 0;
+		
+		saveData.Save(scoreString);
 	}
 
 	public static int GetHintCount()

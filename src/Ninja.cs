@@ -341,8 +341,7 @@ public class Ninja:LevelSaveable {
 			UpdateArmor();
 		}
 		else {
-			string animName = animationNames[0];
-			body.PlayAnim(animName);
+			body.PlayAnim(animationNames[0]);
 		}
 	}
     

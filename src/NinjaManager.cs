@@ -13,7 +13,6 @@ public class NinjaManager : MonoBehaviour {
     Vector3 lastTouchPosition = Vector3.zero;
     int rayMask = 1 << 9;
     RaycastHit hit;
-    Ray ray;
     Ninja hitNinja;
     SwipeDirection lastSwipeDir;
     [HideInInspector]

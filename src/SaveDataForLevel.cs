@@ -91,8 +91,8 @@ public void Save(string prefStr) {
     /// </summary>
     void Recover(string prefStr) {
         if (fileData != null) {
-            levelData = (string)fileData.GetString(GRHash.GetHash(prefStr));
-            _zK = (int)fileData.GetInt(GRHash.GetHash(prefStr + "key"));
+            levelData = fileData.GetString(GRHash.GetHash(prefStr));
+            _zK = fileData.GetInt(GRHash.GetHash(prefStr + "key"));
         }
         else {
             levelData = PlayerPrefs.GetString(GRHash.GetHash(prefStr));

@@ -21,7 +21,7 @@ public class ScrollDots : MonoBehaviour {
 		var page = PlayerPrefs.GetInt(Prefs.PLAYERPREF_CHAPTERLEVELPAGE + GameManager.loadedChapterNumber);
 		if (GameManager.fromInGame) {
 			// 20 levels per page, so level 45 opens page 2.
-			page = (int)GameManager.loadedLevelIndex/20;
+			page = GameManager.loadedLevelIndex/20;
 			GameManager.fromInGame = false;
 		}
 		scrollList.ScrollToItem(page, 0.001f);
