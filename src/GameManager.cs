@@ -56,25 +56,25 @@ public class GameManager : MonoBehaviour
 		defaultUser = new FileDataSave("defaultUser");
 		// A missing key returns null, so first launch seeds three hints and writes them back at
 		// once.
-		hintCount = GRSavableInt.Get(defaultUser, "hintcount");
+		hintCount = GRSavableInt.Get(defaultUser, Prefs.USERPREF_HINTCOUNT);
 		//Hintcount
 		if(hintCount == null)
 		{
 			hintCount = new GRSavableInt(defaultUser);
 			hintCount.Value = 3;
-			hintCount.Save("hintcount");
+			hintCount.Save(Prefs.USERPREF_HINTCOUNT);
 		}
 
 		// Nonzero means all levels were unlocked through the store; the value is kept as an int
 		// because only GRSavableInt is used for flags.
-		unlockLevels = GRSavableInt.Get(defaultUser, "unlockL");
+		unlockLevels = GRSavableInt.Get(defaultUser, Prefs.USERPREF_UNLOCKLEVELS);
 
 		//Level unlock
 		if(unlockLevels == null)
 		{
 			unlockLevels = new GRSavableInt(defaultUser);
 			unlockLevels.Value = 0;
-			unlockLevels.Save("unlockL");
+			unlockLevels.Save(Prefs.USERPREF_UNLOCKLEVELS);
 		}
 
 		if (unlockLevels.Value != 0)
@@ -369,7 +369,7 @@ public class GameManager : MonoBehaviour
 
 	private static GRSavableInt GetLevelUnlockNumber(string chapterNumber)
 	{
-		GRSavableInt levelValue = GRSavableInt.Get(defaultUser, "chapterUnlock"+ chapterNumber);
+		GRSavableInt levelValue = GRSavableInt.Get(defaultUser, Prefs.USERPREF_CHAPTERUNLOCKEDLEVELS+ chapterNumber);
 		
 		
 		//Hack fix
@@ -379,7 +379,7 @@ public class GameManager : MonoBehaviour
 			// Chapters start with one unlocked level, stored under "chapterUnlock<n>".
 			levelValue.Value = 1;
 			
-			levelValue.Save("chapterUnlock"+ chapterNumber);
+			levelValue.Save(Prefs.USERPREF_CHAPTERUNLOCKEDLEVELS+ chapterNumber);
 		}
 		return levelValue;
 	}
@@ -393,7 +393,7 @@ public class GameManager : MonoBehaviour
 		if(thisLevel +1 == iValue.Value)
 		{
 			iValue.Value = iValue.Value + 1;
-			iValue.Save("chapterUnlock" + chapterNumber.ToString());
+			iValue.Save(Prefs.USERPREF_CHAPTERUNLOCKEDLEVELS + chapterNumber.ToString());
 
 			levelUnlockedValue = iValue.Value;
 		}
@@ -457,7 +457,7 @@ public class GameManager : MonoBehaviour
 	{
 		// Stars, score and hint for a level share one record under "score_ch<c>_l<n>", so each
 		// setter loads it and changes just one field.
-		string scoreString = "score_ch"+ chapter +"_l" +levelNumber;
+		string scoreString = Prefs.USERPREF_LEVELSCOREPREFIX+ chapter +"_l" +levelNumber;
 		
 		SaveDataForLevel saveData = SaveDataForLevel.Get(defaultUser, scoreString);
 
@@ -469,7 +469,7 @@ public class GameManager : MonoBehaviour
 
 	public static void SetLevelStarCount(int chapter, int levelNumber, int stars)
 	{
-		string scoreString = "score_ch"+ chapter +"_l" +levelNumber;
+		string scoreString = Prefs.USERPREF_LEVELSCOREPREFIX+ chapter +"_l" +levelNumber;
 		
 		SaveDataForLevel saveData = SaveDataForLevel.Get(defaultUser, scoreString);
 
@@ -488,7 +488,7 @@ public class GameManager : MonoBehaviour
 	/// <param name="levelNumber">Level to get the high score of.</param>
 	public static int GetLevelHighScore(int chapter, int levelNumber)
 	{
-		string scoreString = "score_ch"+ chapter +"_l" +levelNumber;
+		string scoreString = Prefs.USERPREF_LEVELSCOREPREFIX+ chapter +"_l" +levelNumber;
 
 		SaveDataForLevel saveData = SaveDataForLevel.Get(defaultUser, scoreString);
 
@@ -502,7 +502,7 @@ public class GameManager : MonoBehaviour
 	
 	public static void SetLevelHighScore(int chapter, int levelNumber, int score)
 	{
-		string scoreString = "score_ch"+ chapter +"_l" +levelNumber;
+		string scoreString = Prefs.USERPREF_LEVELSCOREPREFIX+ chapter +"_l" +levelNumber;
 
 
 		SaveDataForLevel saveData = SaveDataForLevel.Get(defaultUser, scoreString);
@@ -519,7 +519,7 @@ public class GameManager : MonoBehaviour
 
 	public static int GetChapterHighScore(int chapter)
 	{
-		SaveDataForLevel saveData = SaveDataForLevel.Get(defaultUser, "chpscore"+ chapter);
+		SaveDataForLevel saveData = SaveDataForLevel.Get(defaultUser, Prefs.USERPREF_CHAPTERSCOREPREFIX+ chapter);
 		
 		if(saveData == null)
 			return 0;
@@ -531,7 +531,7 @@ public class GameManager : MonoBehaviour
 	
 	public static void SetChapterHighScore(int chapter, int score)
 	{
-		string chScoreString = "chpscore"+ chapter;
+		string chScoreString = Prefs.USERPREF_CHAPTERSCOREPREFIX+ chapter;
 		
 		
 		SaveDataForLevel saveData = SaveDataForLevel.Get(defaultUser, chScoreString);
@@ -546,7 +546,7 @@ public class GameManager : MonoBehaviour
 	
 	public static bool GetLevelHint(int chapter, int levelNumber)
 	{
-		SaveDataForLevel saveData = SaveDataForLevel.Get(defaultUser, "score_ch"+ chapter +"_l" +levelNumber);
+		SaveDataForLevel saveData = SaveDataForLevel.Get(defaultUser, Prefs.USERPREF_LEVELSCOREPREFIX+ chapter +"_l" +levelNumber);
 		
 		if(saveData == null)
 			return false;
@@ -559,7 +559,7 @@ public class GameManager : MonoBehaviour
 	public static void SetLevelHint(int chapter, int levelNumber, bool hintOn)
 	{
 				
-		string scoreString = "score_ch"+ chapter +"_l" +levelNumber;
+		string scoreString = Prefs.USERPREF_LEVELSCOREPREFIX+ chapter +"_l" +levelNumber;
 		
 		SaveDataForLevel saveData = SaveDataForLevel.Get(defaultUser, scoreString);
 		
@@ -582,7 +582,7 @@ public class GameManager : MonoBehaviour
 		if(hintCount.Value > 0)
 		{
 			hintCount.Value--;
-			hintCount.Save("hintcount");
+			hintCount.Save(Prefs.USERPREF_HINTCOUNT);
 		}
 	}
 
@@ -591,7 +591,7 @@ public class GameManager : MonoBehaviour
 		if(hintCount.Value >= hints)
 		{
 			hintCount.Value -= hints;
-			hintCount.Save("hintcount");
+			hintCount.Save(Prefs.USERPREF_HINTCOUNT);
 			return true;
 		}
 
@@ -602,7 +602,7 @@ public class GameManager : MonoBehaviour
 	public static void AddHints(int count)
 	{
 		hintCount.Value += count;
-		hintCount.Save("hintcount");
+		hintCount.Save(Prefs.USERPREF_HINTCOUNT);
 
 		// The store text is refreshed and the whole save is flushed so bought hints survive a
 		// crash.
@@ -615,7 +615,7 @@ public class GameManager : MonoBehaviour
 	public static void UnlockLevels()
 	{
 		unlockLevels.Value = 1;
-		unlockLevels.Save("unlockL");
+		unlockLevels.Save(Prefs.USERPREF_UNLOCKLEVELS);
 
 		if (unlockLevels.Value != 0)
 			unlockLevelsCheat = true;

@@ -13,7 +13,7 @@ public class IAPController : MonoBehaviour
 		// Managed product ids to request; only the hints pack is listed.
 		string[] managedSkus = new string[]
 		{
-			"stupidninjasfree.10_hints"
+			Prefs.IAP_HINTS
 		};
 		string[] subscriptionSkus = new string[]
 		{

@@ -108,7 +108,7 @@ public class StoreManager : MonoBehaviour
 			androidHintButton.Text = "Please Wait";
 		}
 
-		Prime31.IAP.purchaseConsumableProduct("stupidninjasfree.10_hints", (did, err) =>
+		Prime31.IAP.purchaseConsumableProduct(Prefs.IAP_HINTS, (did, err) =>
 		{
 			Debug.Log("purchasing product stupidninjasfree.10_hints result: " + did);
 			instance.EnableButtons();
