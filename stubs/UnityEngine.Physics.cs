@@ -57,8 +57,6 @@ namespace UnityEngine
 		public Collider collider;
 	}
 
-	public struct Ray { }
-
 	public static class Physics
 	{
 		static readonly Vector3 gravity = new Vector3(0f, -9.81f, 0f);
